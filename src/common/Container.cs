@@ -153,7 +153,8 @@ namespace ExportMusicListHTML.common {
                         if (itemInContainer is Container && resultObject is Container) {
                             (itemInContainer as Container).MergeAndOverride(resultObject as Container);
                         } else {
-                            Replace(itemInContainer, resultObject);
+                            Remove(GetObject<TResult>((obj) => { return obj.Equals(resultObject); }));
+                            Add(resultObject);
                         }
                     } else {
                         Add(resultObject);

@@ -35,9 +35,8 @@ namespace ExportMusicListHTML.common {
                 return data;
             }
             set {
-                // The check runs on the current data, not on value, so the new value's type is
-                // never checked and TypeInput stays unchanged.
-                if (data is IEnumerable<T> || data is IEnumerable<Object> || data is Container) {
+                // TypeInput stays unchanged.
+                if (value is IEnumerable<T> || value is IEnumerable<Object> || value is Container) {
                     data = value;
                     return;
                 }

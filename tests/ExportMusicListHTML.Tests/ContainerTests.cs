@@ -1,5 +1,6 @@
 using System;
 using ExportMusicListHTML.common;
+using ExportMusicListHTML.data;
 using Xunit;
 
 namespace ExportMusicListHTML.Tests {
@@ -55,6 +56,22 @@ namespace ExportMusicListHTML.Tests {
             Assert.Null(root.GetElementByPath("Music/Rock"));
             Assert.Null(root.GetElementByPath("Music/Note/Song"));
             Assert.Equal(new Element[] { live, music["Note"] }, root.GetElementsByPath("Music"));
+        }
+
+        [Fact]
+        public void MergeAndOverrideReplacesAnEqualElement() {
+            using (TempFolder rock = new TempFolder(), jazz = new TempFolder()) {
+                Container container = new Container();
+                container.Add(new CollectionItem(rock.Path, "rock", "Old"));
+                Container incoming = new Container();
+                incoming.Add(new CollectionItem(rock.Path, "rock", "New"));
+                incoming.Add(new CollectionItem(jazz.Path, "jazz"));
+
+                container.MergeAndOverride(incoming);
+
+                Assert.Equal(new String[] { "rock", "jazz" }, container.GetNames());
+                Assert.Equal("New", container.GetElement<CollectionItem>("rock").Title);
+            }
         }
     }
 }
