@@ -243,12 +243,13 @@ namespace ExportMusicListHTML.common {
             }, (item) => { return item is T && isInvalid((T) item); });             
             try {
                 T target;
-                // The loop ends when Dequeue throws on an empty queue, and the empty catch
-                // swallows that. A null target also stops it early.
+                // The loop ends when Dequeue throws on an empty queue, and the catch swallows
+                // only that; an exception from an ItemRemoved handler reaches the caller. A null
+                // target also stops it early.
                 while((target = queueClear.Dequeue()) != null) {
                     Remove(target);
                 }
-            } catch { 
+            } catch (InvalidOperationException) when (queueClear.Count == 0) {
             }
         }
 

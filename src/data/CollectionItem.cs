@@ -24,11 +24,11 @@ namespace ExportMusicListHTML.data {
             }
             set {
                 // Setting the path always rescans the folder, keeping only names ending in ".mp3"
-                // or ".mp4". Backslashes become forward slashes so the path can be written
+                // or ".mp4", in any case. Backslashes become forward slashes so the path can be written
                 // straight into a JavaScript string.
                 folderPath = value.Replace("\\", "/");
                 LoadData((item) => { 
-                    return item.Name.EndsWith(".mp3") || item.Name.EndsWith(".mp4");  
+                    return item.Name.EndsWith(".mp3", StringComparison.OrdinalIgnoreCase) || item.Name.EndsWith(".mp4", StringComparison.OrdinalIgnoreCase);  
                 });
             }
         }
