@@ -244,8 +244,8 @@ namespace ExportMusicListHTML.common {
             try {
                 T target;
                 // The loop ends when Dequeue throws on an empty queue, and the catch swallows
-                // only that; an exception from an ItemRemoved handler reaches the caller. A null
-                // target also stops it early.
+                // only that; an exception from an ItemRemoved handler reaches the caller, except an
+                // InvalidOperationException thrown for the last target. A null target also stops it early.
                 while((target = queueClear.Dequeue()) != null) {
                     Remove(target);
                 }
