@@ -12,9 +12,9 @@ namespace ExportMusicListHTML.common {
         /// Keeps the items for which the predicate returns true. Evaluation is deferred until the
         /// result is enumerated.
         /// </summary>
-        public static IEnumerable<T> GetEnumerableWithFilter<T>(this IEnumerable<T> iEnumerable, Predicate<T> isInvalid) {
+        public static IEnumerable<T> GetEnumerableWithFilter<T>(this IEnumerable<T> iEnumerable, Predicate<T> isValid) {
             foreach (T item in iEnumerable) {
-                if (isInvalid(item)) {
+                if (isValid(item)) {
                     yield return item;
                 }
             }
@@ -24,9 +24,9 @@ namespace ExportMusicListHTML.common {
         /// Items that pass the predicate are converted, and null results are dropped from the
         /// output.
         /// </summary>
-        public static IEnumerable<TResult> SelectFilter<TSource, TResult>(this IEnumerable<TSource> iEnumerable, Func<TSource, TResult> convert, Predicate<TSource> isInvalid) {
+        public static IEnumerable<TResult> SelectFilter<TSource, TResult>(this IEnumerable<TSource> iEnumerable, Func<TSource, TResult> convert, Predicate<TSource> isValid) {
             foreach (TSource item in iEnumerable) {
-                if (isInvalid(item)) {
+                if (isValid(item)) {
                     TResult result = convert(item);
                     if (result != null) {
                         yield return result;
@@ -51,9 +51,9 @@ namespace ExportMusicListHTML.common {
             return false;
         }
 
-        public static bool Contain<TSource>(this TSource[] arrays, Predicate<TSource> isInvalid) {
+        public static bool Contain<TSource>(this TSource[] arrays, Predicate<TSource> isValid) {
             foreach (TSource check in arrays) {
-                if (isInvalid(check)) {
+                if (isValid(check)) {
                     return true;
                 }
             }
@@ -63,9 +63,9 @@ namespace ExportMusicListHTML.common {
         /// <summary>
         /// On no match, value is set to default(TSource) and false is returned.
         /// </summary>
-        public static bool Contain<TSource>(this TSource[] arrays, Predicate<TSource> isInvalid, out TSource value) {
+        public static bool Contain<TSource>(this TSource[] arrays, Predicate<TSource> isValid, out TSource value) {
             foreach (TSource check in arrays) {
-                if (isInvalid(check)) {
+                if (isValid(check)) {
                     value = check;
                     return true;
                 }
@@ -78,9 +78,9 @@ namespace ExportMusicListHTML.common {
         /// Returns default(TSource) when nothing matches, so for reference types a null element and
         /// no match look the same.
         /// </summary>
-        public static TSource GetElement<TSource>(this TSource[] arrays, Predicate<TSource> isInvalid) {
+        public static TSource GetElement<TSource>(this TSource[] arrays, Predicate<TSource> isValid) {
             foreach (TSource check in arrays) {
-                if (isInvalid(check)) {
+                if (isValid(check)) {
                     return check;
                 }
             }

@@ -38,9 +38,9 @@ namespace ExportMusicListHTML.common {
             Add(element, (item) => { return item is T; });
         }
 
-        public void Add<T>(IEnumerable<T> objects, Predicate<T> isInvalid) {
+        public void Add<T>(IEnumerable<T> objects, Predicate<T> isValid) {
             foreach (T item in objects) {
-                if (isInvalid(item)) {
+                if (isValid(item)) {
                     Add(item);
                 }
             }
@@ -50,8 +50,8 @@ namespace ExportMusicListHTML.common {
             Add<T>(objects, (item) => { return true; });
         }
 
-        public void Add<T>(T item, Predicate<T> isInvalid) {
-            if (isInvalid(item)) {
+        public void Add<T>(T item, Predicate<T> isValid) {
+            if (isValid(item)) {
                 Add(item);
             }
         }
@@ -69,9 +69,9 @@ namespace ExportMusicListHTML.common {
             }
         }
 
-        public void RemoveMany<T>(IEnumerable<T> objects, Predicate<T> isInvalid) {
+        public void RemoveMany<T>(IEnumerable<T> objects, Predicate<T> isValid) {
             foreach(T item in objects) {
-                if (isInvalid(item)) {
+                if (isValid(item)) {
                     Remove(item);
                 }
             }
@@ -81,25 +81,25 @@ namespace ExportMusicListHTML.common {
             RemoveMany(objects, (item) => { return true; });
         }
 
-        public void Remove<T>(T element, Predicate<T> isInvalid) {
-            if (isInvalid(element)) {
+        public void Remove<T>(T element, Predicate<T> isValid) {
+            if (isValid(element)) {
                 Remove(element);
             }
         }
 
-        public void RemoveElement(String name, Predicate<Element> isInvalid) {
+        public void RemoveElement(String name, Predicate<Element> isValid) {
             // When no element matches, null is passed to Remove, which removes nothing.
-            Remove(GetElement(name, isInvalid));
+            Remove(GetElement(name, isValid));
         }
 
         public void RemoveElement(String name) {
             Remove(GetElement(name));
         }
 
-        public void Merge<TSource, TResult>(IEnumerable<TSource> objects, Predicate<TSource> isInvalidSource, Predicate<TResult> isInvalid, Func<TSource, TResult> convert) {
-            foreach (TSource source in objects.GetEnumerableWithFilter(isInvalidSource)) {
+        public void Merge<TSource, TResult>(IEnumerable<TSource> objects, Predicate<TSource> isValidSource, Predicate<TResult> isValid, Func<TSource, TResult> convert) {
+            foreach (TSource source in objects.GetEnumerableWithFilter(isValidSource)) {
                 TResult resultObject = convert(source);
-                if (resultObject != null && isInvalid(resultObject)) {
+                if (resultObject != null && isValid(resultObject)) {
                     if (GetObject<TResult>((obj) => { return obj.Equals(resultObject); }) != null) {
                         // An existing equal item is merged into only when both are Element and
                         // Container, through the element of the same name. Other duplicates are
@@ -118,30 +118,30 @@ namespace ExportMusicListHTML.common {
             }
         }
 
-        public void Merge<TSource, TResult>(IEnumerable<TSource> objects, Predicate<TResult> isInvalid, Func<TSource, TResult> convert) {
-            Merge(objects, (item) => { return true; }, isInvalid, convert);
+        public void Merge<TSource, TResult>(IEnumerable<TSource> objects, Predicate<TResult> isValid, Func<TSource, TResult> convert) {
+            Merge(objects, (item) => { return true; }, isValid, convert);
         }
 
-        public void Merge<T>(IEnumerable<T> objects, Predicate<T> isInvalid) {
-            Merge(objects, isInvalid, (item) => { return item; });
+        public void Merge<T>(IEnumerable<T> objects, Predicate<T> isValid) {
+            Merge(objects, isValid, (item) => { return item; });
         }
 
         public void Merge<T>(IEnumerable<T> objects) {
             Merge(objects, (item) => { return true; });
         }
 
-        public void Merge(Container container, Predicate<Object> isInvalid) {
-            Merge(container.GetEnumerable(), isInvalid);
+        public void Merge(Container container, Predicate<Object> isValid) {
+            Merge(container.GetEnumerable(), isValid);
         }
 
         public void Merge(Container container) {
             Merge(container.GetEnumerable());
         }
 
-        public void MergeAndOverride<TSource, TResult>(IEnumerable<TSource> objects, Predicate<TSource> isInvalidSource, Predicate<TResult> isInvalid, Func<TSource, TResult> convert) {
-            foreach (TSource source in objects.GetEnumerableWithFilter(isInvalidSource)) {
+        public void MergeAndOverride<TSource, TResult>(IEnumerable<TSource> objects, Predicate<TSource> isValidSource, Predicate<TResult> isValid, Func<TSource, TResult> convert) {
+            foreach (TSource source in objects.GetEnumerableWithFilter(isValidSource)) {
                 TResult resultObject = convert(source);
-                if (resultObject != null && isInvalid(resultObject)) {
+                if (resultObject != null && isValid(resultObject)) {
                     // Unlike Merge, an equal existing Element is replaced, and Containers are
                     // merged recursively with override. Equal items that are not Elements are
                     // skipped.
@@ -163,38 +163,38 @@ namespace ExportMusicListHTML.common {
             }
         }
 
-        public void MergeAndOverride<TSource, TResult>(IEnumerable<TSource> objects, Predicate<TResult> isInvalid, Func<TSource, TResult> convert) {
-            MergeAndOverride(objects, (item) => { return true; }, isInvalid, convert);
+        public void MergeAndOverride<TSource, TResult>(IEnumerable<TSource> objects, Predicate<TResult> isValid, Func<TSource, TResult> convert) {
+            MergeAndOverride(objects, (item) => { return true; }, isValid, convert);
         }
 
-        public void MergeAndOverride<T>(IEnumerable<T> objects, Predicate<T> isInvalid) {
-            MergeAndOverride(objects, isInvalid, (item) => { return item; });
+        public void MergeAndOverride<T>(IEnumerable<T> objects, Predicate<T> isValid) {
+            MergeAndOverride(objects, isValid, (item) => { return item; });
         }
 
         public void MergeAndOverride<T>(IEnumerable<T> objects) {
             MergeAndOverride(objects, (item) => { return true; });
         }
 
-        public void MergeAndOverride(Container container, Predicate<Object> isInvalid) {
-            MergeAndOverride(container.GetEnumerable(), isInvalid);
+        public void MergeAndOverride(Container container, Predicate<Object> isValid) {
+            MergeAndOverride(container.GetEnumerable(), isValid);
         }
 
         public void MergeAndOverride(Container container) {
             MergeAndOverride(container.GetEnumerable());
         }
 
-        public void Replace<TSource, TResult>(Predicate<TSource> isInvalid, TResult newItem, Predicate<TResult> isInvalidItem) {
+        public void Replace<TSource, TResult>(Predicate<TSource> isValid, TResult newItem, Predicate<TResult> isValidItem) {
             // The new item is added only when no equal object is present. Otherwise nothing is
             // removed either.
-            if (isInvalidItem(newItem) && newItem != null && GetObject<Object>((obj) => { return newItem.Equals(obj); }) == null) {
-                Clear(isInvalid);
+            if (isValidItem(newItem) && newItem != null && GetObject<Object>((obj) => { return newItem.Equals(obj); }) == null) {
+                Clear(isValid);
                 objects.Add(newItem);
                 OnItemAdded(newItem);
             }
         }
 
-        public void Replace<TSource, TResult>(Predicate<TSource> isInvalid, TResult newItem) {
-            Replace(isInvalid, newItem, (item) => { return true; });
+        public void Replace<TSource, TResult>(Predicate<TSource> isValid, TResult newItem) {
+            Replace(isValid, newItem, (item) => { return true; });
         }
 
         public void Replace(Object value, Object newItem) {
@@ -203,30 +203,30 @@ namespace ExportMusicListHTML.common {
             Replace<Object, Object>((item) => { return item.Equals(value) || value == null;  }, newItem, (item) => { return true; });
         }
 
-        public void ReplaceElement<T>(String name, Predicate<Element> isInvalidElement, T newItem, Predicate<T> isInvalidItem) {
+        public void ReplaceElement<T>(String name, Predicate<Element> isValidElement, T newItem, Predicate<T> isValidItem) {
             // Unlike Replace, there is no duplicate check: the named element is removed and
             // newItem is appended even if an equal object remains.
-            if (isInvalidItem(newItem)) {
-                RemoveElement(name, isInvalidElement);
+            if (isValidItem(newItem)) {
+                RemoveElement(name, isValidElement);
                 objects.Add(newItem);
                 OnItemAdded(newItem);
             }
         }
 
-        public void ReplaceElement<T>(String name, Predicate<Element> isInvalidElement, T newItem) {
-            ReplaceElement(name, isInvalidElement, newItem, (obj) => { return true; });
+        public void ReplaceElement<T>(String name, Predicate<Element> isValidElement, T newItem) {
+            ReplaceElement(name, isValidElement, newItem, (obj) => { return true; });
         }
 
-        public void ReplaceElement<T>(String name, T newItem, Predicate<T> isInvalidItem) {
-            ReplaceElement(name, (obj) => { return true; }, newItem, isInvalidItem);
+        public void ReplaceElement<T>(String name, T newItem, Predicate<T> isValidItem) {
+            ReplaceElement(name, (obj) => { return true; }, newItem, isValidItem);
         }
 
-        public void ReplaceElement<T>(Predicate<Element> isInvalidElement, Predicate<T> isInvalid, T element) where T: Element {
-            ReplaceElement(element.GetName(), isInvalidElement, element, isInvalid);
+        public void ReplaceElement<T>(Predicate<Element> isValidElement, Predicate<T> isValid, T element) where T: Element {
+            ReplaceElement(element.GetName(), isValidElement, element, isValid);
         }
 
-        public void ReplaceElement<T>(Predicate<T> isInvalid, T element) where T : Element {
-            ReplaceElement(element.GetName(), element, isInvalid);
+        public void ReplaceElement<T>(Predicate<T> isValid, T element) where T : Element {
+            ReplaceElement(element.GetName(), element, isValid);
         }
 
         public void Clear() {
@@ -234,13 +234,13 @@ namespace ExportMusicListHTML.common {
             OnCleaned();
         }
 
-        public void Clear<T>(Predicate<T> isInvalid) {
+        public void Clear<T>(Predicate<T> isValid) {
             Queue<T> queueClear = new Queue<T>();
             // Targets are collected first and removed afterwards, so the list doesn't change while
             // ItemForEach is indexing it.
             ItemForEach ((item) => { 
                 queueClear.Enqueue((T) item);
-            }, (item) => { return item is T && isInvalid((T) item); });             
+            }, (item) => { return item is T && isValid((T) item); });             
             try {
                 T target;
                 // The loop ends when Dequeue throws on an empty queue, and the catch swallows
@@ -264,26 +264,26 @@ namespace ExportMusicListHTML.common {
         /// Returns the first match in insertion order, or default(T), which for reference types
         /// can't be told apart from a stored match.
         /// </summary>
-        public T GetObject<T>(Predicate<T> isInvalid) {
+        public T GetObject<T>(Predicate<T> isValid) {
             foreach(Object item in objects) {
-                if(item is T && isInvalid((T) item)) {
+                if(item is T && isValid((T) item)) {
                     return (T) item;
                 }
             }
             return default(T);
         }
 
-        public T GetElement<T>(String name, Predicate<T> isInvalid) where T : Element {
-            return GetObject((T item) => { return isInvalid(item) && item.GetName().Equals(name); });
+        public T GetElement<T>(String name, Predicate<T> isValid) where T : Element {
+            return GetObject((T item) => { return isValid(item) && item.GetName().Equals(name); });
         }
 
         public T GetElement<T>(String name) where T : Element {
             return GetElement<T>(name, (item) => { return true;  });
         }
 
-        public IEnumerable<T> GetObjects<T>(Predicate<T> isInvalid) {
+        public IEnumerable<T> GetObjects<T>(Predicate<T> isValid) {
             foreach (Object item in objects) {
-                if (item is T && isInvalid((T)item)) {
+                if (item is T && isValid((T)item)) {
                     yield return (T) item;
                 }
             }
@@ -293,9 +293,9 @@ namespace ExportMusicListHTML.common {
             return GetObjects<T>((item) => { return true; });
         }
 
-        public IEnumerable<T> GetEnumerable<T>(Predicate<T> isInvalid) {
+        public IEnumerable<T> GetEnumerable<T>(Predicate<T> isValid) {
             foreach (Object item in objects) {
-                if (item is T && isInvalid((T)item)) {
+                if (item is T && isValid((T)item)) {
                     yield return (T)item;
                 }
             }
@@ -305,17 +305,17 @@ namespace ExportMusicListHTML.common {
             return GetEnumerable<T>((item) => { return true; });
         }
 
-        public IEnumerable<T> GetElements<T>(String name, Predicate<T> isInvalid) where T : Element {
-            return GetEnumerable<T>((item) => { return isInvalid(item) && item.GetName().Equals(name); });
+        public IEnumerable<T> GetElements<T>(String name, Predicate<T> isValid) where T : Element {
+            return GetEnumerable<T>((item) => { return isValid(item) && item.GetName().Equals(name); });
         }
 
         public IEnumerable<T> GetElements<T>(String name) where T : Element {
             return GetElements<T>(name, (item) => { return true; });
         }
 
-        public IEnumerable<Element> GetElements(Predicate<Element> isInvalid) {
+        public IEnumerable<Element> GetElements(Predicate<Element> isValid) {
             return GetObjects((Element item) => {
-                return isInvalid(item);
+                return isValid(item);
             });
         }
 
@@ -325,9 +325,9 @@ namespace ExportMusicListHTML.common {
             });
         }
 
-        public IEnumerable<Element> GetElements(String name, Predicate<Element> isInvalid) {
+        public IEnumerable<Element> GetElements(String name, Predicate<Element> isValid) {
             return GetElements((Element item) => {
-                return item.GetName().Equals(name) && isInvalid(item);
+                return item.GetName().Equals(name) && isValid(item);
             });
         }
 
@@ -337,8 +337,8 @@ namespace ExportMusicListHTML.common {
             });
         }
 
-        public IEnumerable<String> GetNames<T>(Predicate<T> isInvalid) where T : Element {
-            return GetEnumerable<T>().SelectFilter((item) => { return item.GetName(); }, isInvalid);
+        public IEnumerable<String> GetNames<T>(Predicate<T> isValid) where T : Element {
+            return GetEnumerable<T>().SelectFilter((item) => { return item.GetName(); }, isValid);
         }
 
         public IEnumerable<String> GetNames<T>() where T : Element {
@@ -356,10 +356,10 @@ namespace ExportMusicListHTML.common {
             return GetElementByPath(pathParser);
         }
 
-        public IEnumerable<Element> GetElementsByPath(String path, Predicate<Element> isInvalid) {
+        public IEnumerable<Element> GetElementsByPath(String path, Predicate<Element> isValid) {
             Element element = GetElementByPath(path);
             if (element is Container) {
-                return (element as Container).GetElements(isInvalid);
+                return (element as Container).GetElements(isValid);
             }
             return null;
         }
@@ -368,8 +368,8 @@ namespace ExportMusicListHTML.common {
             return GetElementsByPath(path, (item) => { return true; });
         }
 
-        public Element GetElement(String name, Predicate<Element> isInvalid) {
-            return GetObject<Element>((element) => { return element.GetName().Equals(name) && isInvalid(element); });
+        public Element GetElement(String name, Predicate<Element> isValid) {
+            return GetObject<Element>((element) => { return element.GetName().Equals(name) && isValid(element); });
         }
 
         public Element GetElement(String name) {
@@ -385,20 +385,20 @@ namespace ExportMusicListHTML.common {
             return objects;
         }
 
-        public IEnumerable<Object> GetEnumerable(Predicate<Object> isInvalid) {
+        public IEnumerable<Object> GetEnumerable(Predicate<Object> isValid) {
             foreach (Object item in objects) {
-                if (isInvalid(item)) {
+                if (isValid(item)) {
                     yield return item;
                 }
             }
         }
 
-        public void ItemForEach<T>(Action<T> action, Predicate<T> isInvalid) {
+        public void ItemForEach<T>(Action<T> action, Predicate<T> isValid) {
             // Indexed, not foreach, so the action may add items, which will then be visited in the
             // same pass.
             for (int i = 0; i < objects.Count; i++) {
                 Object check = objects[i];
-                if (check is T && isInvalid((T) check)) {
+                if (check is T && isValid((T) check)) {
                     action((T) check);
                 }
             }
@@ -408,16 +408,16 @@ namespace ExportMusicListHTML.common {
             ItemForEach(action, (item) => { return true; });
         }
 
-        public void ItemForEach(Action<Object> action, Predicate<Object> isInvalid) {
-            ItemForEach<Object>(action, isInvalid);
+        public void ItemForEach(Action<Object> action, Predicate<Object> isValid) {
+            ItemForEach<Object>(action, isValid);
         }
 
         public void ItemForEach(Action<Object> action) {
             ItemForEach<Object>(action, item => { return true; });
         }
 
-        public void ElementForEach(Action<Element> action, Predicate<Element> isInvalid) {
-            ItemForEach<Element>(action, isInvalid);
+        public void ElementForEach(Action<Element> action, Predicate<Element> isValid) {
+            ItemForEach<Element>(action, isValid);
         }
 
         public void ElementForEach(Action<Element> action) {

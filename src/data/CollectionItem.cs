@@ -95,13 +95,13 @@ namespace ExportMusicListHTML.data {
         /// old list is cleared only when the folder exists, so a missing folder leaves the earlier
         /// items in place.
         /// </summary>
-        public void LoadData(Predicate<FileInfo> isInvalid = null, Func<FileInfo, String> convert = null) {
+        public void LoadData(Predicate<FileInfo> isValid = null, Func<FileInfo, String> convert = null) {
             try {
                 DirectoryInfo directoryInfo = new DirectoryInfo(folderPath);
                 if (directoryInfo.Exists) {
                     items.Clear();
                     foreach (FileInfo file in directoryInfo.GetFiles()) {
-                        if (isInvalid == null || isInvalid(file)) {
+                        if (isValid == null || isValid(file)) {
                             items.Add(convert == null ? file.ToString() : convert(file));
                         }
                     }
