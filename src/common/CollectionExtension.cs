@@ -97,12 +97,12 @@ namespace ExportMusicListHTML.common {
             }
             // The indexer throws for an unknown key. The null check covers only a key mapped to
             // null.
-            Type element = mapFilter[keyFilter];
-            if (element == null) {
+            Type elementType = mapFilter[keyFilter];
+            if (elementType == null) {
                 return null;
             }
             // Matches the exact runtime type, so instances of subclasses are not included.
-            return container.GetEnumerable((item) => { return item.GetType().Equals(element); });
+            return container.GetEnumerable((item) => { return item.GetType().Equals(elementType); });
         }
 
         public static IEnumerable<Object> GetEnumerable(this Container container, Dictionary<String, Predicate<Object>> mapFilter, String keyFilter) {

@@ -445,15 +445,15 @@ namespace ExportMusicListHTML.common {
         /// </summary>
         private Element GetElementByPath(PathParser pathParser) {
             String name = pathParser.Next();
-            Element rs = GetElement(name);
-            if (rs == null) {
+            Element element = GetElement(name);
+            if (element == null) {
                 return null;
             }
             if (pathParser.Finished()) {
-                return rs;
+                return element;
             }
-            if (rs is Container) {
-                Container childContainer = rs as Container;
+            if (element is Container) {
+                Container childContainer = element as Container;
                 return childContainer.GetElementByPath(pathParser);
             }
             return null;

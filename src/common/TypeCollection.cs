@@ -71,10 +71,10 @@ namespace ExportMusicListHTML.common {
                     break;
                 }
                 case DataTypeInput.OBJECT: {
-                    foreach (Object @object in (data as IEnumerable<Object>)) {
+                    foreach (Object item in (data as IEnumerable<Object>)) {
                         // Objects that are not T are skipped, not cast.
-                        if (@object is T && ((T) @object).GetName().Equals(name)) {
-                            return (T) @object;
+                        if (item is T && ((T) item).GetName().Equals(name)) {
+                            return (T) item;
                         }
                     }
                     break;

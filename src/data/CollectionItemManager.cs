@@ -34,11 +34,11 @@ namespace ExportMusicListHTML.data {
         }
 
         public bool Remove(CollectionItem item) {
-            foreach (KeyValuePair<String, CollectionItem> item2 in items) {
-                if (item2.Value.Equals(item)) {
+            foreach (KeyValuePair<String, CollectionItem> entry in items) {
+                if (entry.Value.Equals(item)) {
                     // Removing inside the foreach is allowed only because the method returns at
                     // once, before the enumerator moves again.
-                    return items.Remove(item2.Key);
+                    return items.Remove(entry.Key);
                 }
             }
             return false;
