@@ -352,8 +352,7 @@ namespace ExportMusicListHTML.common {
 
         #region Get Adv
         public Element GetElementByPath(String path) {
-            PathParser pathParser = new PathParser(path);
-            return GetElementByPath(pathParser);
+            return GetElementByPath(new PathParser(path));
         }
 
         public IEnumerable<Element> GetElementsByPath(String path, Predicate<Element> isValid) {
@@ -453,8 +452,7 @@ namespace ExportMusicListHTML.common {
                 return element;
             }
             if (element is Container) {
-                Container childContainer = element as Container;
-                return childContainer.GetElementByPath(pathParser);
+                return (element as Container).GetElementByPath(pathParser);
             }
             return null;
         }
